@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.Video;
+
+public class VideoController : MonoBehaviour
+{
+    public VideoPlayer GetVideoPlayer()
+    {
+        return GetComponent<VideoPlayer>();
+    }
+}
