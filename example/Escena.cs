@@ -40,10 +40,11 @@ public class Escena
         escena.Crear("Audio", objetoVideo).AddComponent<AudioSource>();
 
         GameObject play = escena.Crear("Play", canvas);
-        play.AddComponent<Image>();
+        Sprite spritePlay = new Sprite { name = "Play" };
+        play.AddComponent<Image>().sprite = spritePlay;
         PlayButton playButton = play.AddComponent<PlayButton>();
         playButton.videoController = videoController;
-        playButton.spritePlay = new Sprite { name = "Play" };
+        playButton.spritePlay = spritePlay;
         playButton.spritePausa = new Sprite { name = "Pausa" };
         escena.Boton("Play", canvas, playButton.TogglePlayPause);
 

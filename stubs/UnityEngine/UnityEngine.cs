@@ -371,7 +371,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; internal set; }
-        public static float time => (float)UnityHost.reloj;
     }
 
     public static class Screen
