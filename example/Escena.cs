@@ -46,10 +46,9 @@ public class Escena
         playButton.videoController = videoController;
         playButton.spritePlay = spritePlay;
         playButton.spritePausa = new Sprite { name = "Pausa" };
-        escena.Boton("Play", canvas, playButton.TogglePlayPause);
+        play.AddComponent<Button>().onClick.AddListener(playButton.TogglePlayPause);
 
         GameObject controles = escena.Crear("Controles", canvas);
-        controles.AddComponent<ControlDeVelocidad>();
         escena.Boton("-5", controles, saltos.SeekBackward5);
         escena.Boton("+5", controles, saltos.SeekForward5);
         escena.Boton("-15", controles, saltos.SeekBackward15);
@@ -82,9 +81,9 @@ public class Escena
         escena.Crear("Desplazador", menuDeSegmento).tag = "Desplazador";
         creador.filtroDeBusqueda = escena.Crear("Filtro", canvas).AddComponent<TMP_InputField>();
         escena.Boton("Ordenar", canvas, creador.filtrarPorTiempo);
-        escena.Crear("Volver", canvas).AddComponent<Image>();
         hoverTitulo.primeraImagen = titulo;
         hoverTitulo.segundoBoton = escena.Boton("Volver", canvas, creador.volverAlMenu);
+        hoverTitulo.segundoBoton.gameObject.AddComponent<Image>();
 
         creador.menuInicial = escena.objetos["MenuInicial"];
         creador.menuCreacion = menuCreacion;
@@ -126,7 +125,7 @@ public class Escena
 
     private GameObject Crear(string nombre, GameObject padre)
     {
-        GameObject objeto = objetos.GetValueOrDefault(nombre) ?? new GameObject(nombre);
+        GameObject objeto = new GameObject(nombre);
         objeto.transform.SetParent(padre?.transform);
         objetos[nombre] = objeto;
         return objeto;
@@ -134,7 +133,7 @@ public class Escena
 
     private Button Boton(string nombre, GameObject padre, UnityAction accion)
     {
-        Button boton = Crear(nombre, padre).GetComponent<Button>() ?? objetos[nombre].AddComponent<Button>();
+        Button boton = Crear(nombre, padre).AddComponent<Button>();
         boton.onClick.AddListener(accion);
         return boton;
     }
