@@ -339,11 +339,12 @@ public class CreadorDeSegmentos : MonoBehaviour
 
     public void cambiarAEdicionLosPrefabs(Segmento segmento)
     {
-        // Child 7 of the card's first child is used as the confirm button. Each call adds another
-        // listener, so repeated edits run the save more than once.
+        // Child 7 of the card's first child is used as the confirm button. The previous listener is
+        // removed, so repeated edits run the save only once.
         GameObject idPrefab = segmento.getPrefab().transform.GetChild(0).gameObject.transform.GetChild(7).gameObject;
         ToggleDescYCorr(segmento);
 
+        idPrefab.GetComponent<Button>().onClick.RemoveAllListeners();
         idPrefab.GetComponent<Button>().onClick.AddListener(() =>
         {
             setDescripcionyCorrelatividad(segmento);
@@ -372,7 +373,7 @@ public class CreadorDeSegmentos : MonoBehaviour
 
     private void ToggleDescYCorr(Segmento segmento)
     {
-        if (intpuTextsDesplegados)
+        if (segmento.getPrefab().transform.GetChild(0).GetChild(5).gameObject.activeSelf)
         {
             activarIngresoDeDescYCorr(segmento, false);
             return;

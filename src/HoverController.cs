@@ -59,9 +59,9 @@ public class HoverController : MonoBehaviour, IPointerEnterHandler, IPointerExit
     void Update()
     {
         // The timer keeps running down while the image is shown, so each exit or release allows 2
-        // s of visibility. Once it expires, Update hides the button even while the cursor is on it
-        // or pressing it, unless cursorEnPrimera is true.
-        if (tiempoHover > 0 || cursorEnPrimera)
+        // s of visibility. The button stays shown while the cursor is on the image or the button,
+        // or pressing it.
+        if (tiempoHover > 0 || cursorEnPrimera || cursorEnBoton || botonPresionado)
         {
             imagenBoton.enabled = true;
             tiempoHover -= Time.deltaTime; 

@@ -207,6 +207,9 @@ public class Tests
         Assert.Contains("Volver shown", Ejecutar("enter Titulo", "wait 3"));
         Assert.Contains("Volver shown", Ejecutar("exit Titulo", "wait 1.8"));
         Assert.Contains("Volver hidden", Ejecutar("wait 0.3"));
+        Assert.Contains("Volver shown", Ejecutar("enter Volver", "wait 3"));
+        Assert.Contains("Volver shown", Ejecutar("down Volver", "exit Volver", "wait 3"));
+        Assert.Contains("Volver hidden", Ejecutar("up Volver", "wait 2.1"));
     }
 
     [Fact]

@@ -16,6 +16,8 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction call) => oyentes.Add(call);
 
+        public void RemoveAllListeners() => oyentes.Clear();
+
         public void Invoke()
         {
             foreach (UnityAction oyente in oyentes.ToList())
