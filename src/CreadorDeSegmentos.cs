@@ -36,7 +36,7 @@ public class CreadorDeSegmentos : MonoBehaviour
     private float tiemIn;
     private float tiemFin;
 
-    public float idUltimoJason;
+    public float idUltimoJson;
 
     public JsonSaver jsonSaver = new JsonSaver();
 
