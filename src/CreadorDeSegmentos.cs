@@ -23,7 +23,7 @@ public class CreadorDeSegmentos : MonoBehaviour
     private GameObject desplazador;
     private Transform menuDesactivado; // Referencia al GameObject fuera de la cámara
 
-    private List<Segmento> segmentoFilter;
+    private List<Segmento> segmentosFiltrados;
 
     public PlayButton playButton;
     public PointReproductor pointReproductor;
@@ -33,8 +33,8 @@ public class CreadorDeSegmentos : MonoBehaviour
     private string autor;
     private string descripcion;
     private string correlatividad;
-    private float tiemIn;
-    private float tiemFin;
+    private float tiempoInicio;
+    private float tiempoFin;
 
     public float idUltimoJson;
 
@@ -136,12 +136,12 @@ public class CreadorDeSegmentos : MonoBehaviour
         descripcion = inputField.text;
         correlatividad = inputFieldCorrelatividad.text;
         autor = "Usuario";
-        tiemIn = pointReproductor.getVideoTime();
+        tiempoInicio = pointReproductor.getVideoTime();
         // The end time starts as a placeholder of one second until finalizarSegmento sets the real
         // end.
-        tiemFin = 1.0f;
+        tiempoFin = 1.0f;
 
-        Segmento segmento = new Segmento(descripcion, autor, tiemIn, tiemFin, correlatividad);
+        Segmento segmento = new Segmento(descripcion, autor, tiempoInicio, tiempoFin, correlatividad);
         segmentoRepository.saveSegmento(segmento);
         menuCreacion.SetActive(false);
 
@@ -197,8 +197,8 @@ public class CreadorDeSegmentos : MonoBehaviour
 
     private void instanciarUnSegmento(GameObject segmentPrefab, Segmento ultimoSegmento)
     {
-        RectTransform rectTransform1 = segmentPrefab.GetComponent<RectTransform>();
-        GameObject b;
+        RectTransform rectTransformPrefab = segmentPrefab.GetComponent<RectTransform>();
+        GameObject instancia;
         lista = menuSegmentos.getSegmentos().Count;
 
         CanvasScaler canvasScaler = menuDesactivado.GetComponentInParent<Canvas>().GetComponent<CanvasScaler>();
@@ -215,14 +215,14 @@ public class CreadorDeSegmentos : MonoBehaviour
 
             float anchoDeseado = proporcion * canvasScaler.referenceResolution.x;
             Vector2 posicion = new Vector2(rectTransformUltimo.anchoredPosition.x + anchoDeseado, desplazador.transform.localPosition.y);
-            rectTransform1.localScale = new Vector3(1, 1, 1);
+            rectTransformPrefab.localScale = new Vector3(1, 1, 1);
             // The template's scale is reset before cloning, and that scale is copied onto the
             // clone so each card has unit scale.
-            b = Instantiate(segmentPrefab, menuDesactivado);
-            RectTransform rectTransformB = b.GetComponent<RectTransform>();
-            rectTransformB.anchoredPosition = posicion;
-            rectTransformB.localRotation = Quaternion.identity;
-            rectTransformB.localScale = rectTransform1.localScale;
+            instancia = Instantiate(segmentPrefab, menuDesactivado);
+            RectTransform rectTransformInstancia = instancia.GetComponent<RectTransform>();
+            rectTransformInstancia.anchoredPosition = posicion;
+            rectTransformInstancia.localRotation = Quaternion.identity;
+            rectTransformInstancia.localScale = rectTransformPrefab.localScale;
             contadorDeSegmentos++;
         }
         else
@@ -231,21 +231,21 @@ public class CreadorDeSegmentos : MonoBehaviour
             float anchoDeseado = proporcion * canvasScaler.referenceResolution.x;
             Vector2 posicion = new Vector2(anchoDeseado, desplazador.transform.localPosition.y);
 
-            rectTransform1.localScale = new Vector3(1, 1, 1);
-            b = Instantiate(segmentPrefab, menuDesactivado);
-            RectTransform rectTransformB = b.GetComponent<RectTransform>();
-            rectTransformB.anchoredPosition = posicion;
-            rectTransformB.localRotation = Quaternion.identity;
-            rectTransformB.localScale = rectTransform1.localScale;
+            rectTransformPrefab.localScale = new Vector3(1, 1, 1);
+            instancia = Instantiate(segmentPrefab, menuDesactivado);
+            RectTransform rectTransformInstancia = instancia.GetComponent<RectTransform>();
+            rectTransformInstancia.anchoredPosition = posicion;
+            rectTransformInstancia.localRotation = Quaternion.identity;
+            rectTransformInstancia.localScale = rectTransformPrefab.localScale;
         }
 
-        Button boton = b.GetComponent<Button>();
+        Button boton = instancia.GetComponent<Button>();
         ultimoSegmento.asignarBoton(boton);
         asignarSegmento(ultimoSegmento);
-        ultimoSegmento.asignarPrefab(b);
+        ultimoSegmento.asignarPrefab(instancia);
         // Registered after the button and prefab are linked, so the filter and destroy routines
         // see the new card.
-        menuSegmentos.setSegmentos(b);
+        menuSegmentos.setSegmentos(instancia);
 
 
     }
@@ -341,11 +341,11 @@ public class CreadorDeSegmentos : MonoBehaviour
     {
         // Child 7 of the card's first child is used as the confirm button. The previous listener is
         // removed, so repeated edits run the save only once.
-        GameObject idPrefab = segmento.getPrefab().transform.GetChild(0).gameObject.transform.GetChild(7).gameObject;
+        GameObject botonConfirmar = segmento.getPrefab().transform.GetChild(0).gameObject.transform.GetChild(7).gameObject;
         ToggleDescYCorr(segmento);
 
-        idPrefab.GetComponent<Button>().onClick.RemoveAllListeners();
-        idPrefab.GetComponent<Button>().onClick.AddListener(() =>
+        botonConfirmar.GetComponent<Button>().onClick.RemoveAllListeners();
+        botonConfirmar.GetComponent<Button>().onClick.AddListener(() =>
         {
             setDescripcionyCorrelatividad(segmento);
         });
@@ -358,14 +358,14 @@ public class CreadorDeSegmentos : MonoBehaviour
     /// </summary>
     public void activarIngresoDeDescYCorr(Segmento segmento, bool activacion)
     {
-        GameObject btnDescrpPrefab = segmento.getPrefab().transform.GetChild(0).gameObject;
-        GameObject inpDescrpPrefab = btnDescrpPrefab.transform.GetChild(5).gameObject;
-        GameObject inpCorrelPrefab = btnDescrpPrefab.transform.GetChild(6).gameObject;
-        GameObject btnCorrelPrefab = btnDescrpPrefab.transform.GetChild(7).gameObject;
+        GameObject prefabInfoSegmento = segmento.getPrefab().transform.GetChild(0).gameObject;
+        GameObject inpDescrpPrefab = prefabInfoSegmento.transform.GetChild(5).gameObject;
+        GameObject inpCorrelPrefab = prefabInfoSegmento.transform.GetChild(6).gameObject;
+        GameObject btnConfirmarPrefab = prefabInfoSegmento.transform.GetChild(7).gameObject;
 
         inpDescrpPrefab.gameObject.SetActive(activacion);
         inpCorrelPrefab.gameObject.SetActive(activacion);
-        btnCorrelPrefab.SetActive(activacion);
+        btnConfirmarPrefab.SetActive(activacion);
 
         intpuTextsDesplegados = activacion;
         playButton.modoEdicionActivo(activacion);
@@ -384,9 +384,9 @@ public class CreadorDeSegmentos : MonoBehaviour
 
     public void setDescripcionyCorrelatividad(Segmento segmento)
     {
-        GameObject btnDescrpPrefab = segmento.getPrefab().transform.GetChild(0).gameObject;
-        GameObject inpDescrpPrefab = btnDescrpPrefab.transform.GetChild(5).gameObject;
-        GameObject inpCorrelPrefab = btnDescrpPrefab.transform.GetChild(6).gameObject;
+        GameObject prefabInfoSegmento = segmento.getPrefab().transform.GetChild(0).gameObject;
+        GameObject inpDescrpPrefab = prefabInfoSegmento.transform.GetChild(5).gameObject;
+        GameObject inpCorrelPrefab = prefabInfoSegmento.transform.GetChild(6).gameObject;
 
         TMP_InputField inputFieldDesc = inpDescrpPrefab.GetComponentInChildren<TMP_InputField>();
         TMP_InputField inputFieldCorrelatividad = inpCorrelPrefab.GetComponentInChildren<TMP_InputField>();
@@ -536,8 +536,8 @@ public class CreadorDeSegmentos : MonoBehaviour
         }
         else
         {
-            segmentoFilter = SegmentoFilter.FiltrarPorCoincidencia(getSegmentoRepository(), texto);
-            filtrarSegmentos(segmentoFilter);
+            segmentosFiltrados = SegmentoFilter.FiltrarPorCoincidencia(getSegmentoRepository(), texto);
+            filtrarSegmentos(segmentosFiltrados);
             _yaSeEjecuto = false;
 
         }
