@@ -205,7 +205,7 @@ public class CreadorDeSegmentos : MonoBehaviour
         // The ratio times the reference width gives 350 again, so each card is placed 350 canvas
         // units to the right of the one indexed by contadorDeSegmentos. The first card sits at x =
         // 350.
-        float proporcion = 350 / canvasScaler.referenceResolution.x; ;
+        float proporcion = 350 / canvasScaler.referenceResolution.x;
 
         if (lista != 0)
         {
@@ -341,7 +341,7 @@ public class CreadorDeSegmentos : MonoBehaviour
     {
         // Child 7 of the card's first child is used as the confirm button. The previous listener is
         // removed, so repeated edits run the save only once.
-        GameObject botonConfirmar = segmento.getPrefab().transform.GetChild(0).gameObject.transform.GetChild(7).gameObject;
+        GameObject botonConfirmar = segmento.getPrefab().transform.GetChild(0).GetChild(7).gameObject;
         ToggleDescYCorr(segmento);
 
         botonConfirmar.GetComponent<Button>().onClick.RemoveAllListeners();
@@ -363,8 +363,8 @@ public class CreadorDeSegmentos : MonoBehaviour
         GameObject inpCorrelPrefab = prefabInfoSegmento.transform.GetChild(6).gameObject;
         GameObject btnConfirmarPrefab = prefabInfoSegmento.transform.GetChild(7).gameObject;
 
-        inpDescrpPrefab.gameObject.SetActive(activacion);
-        inpCorrelPrefab.gameObject.SetActive(activacion);
+        inpDescrpPrefab.SetActive(activacion);
+        inpCorrelPrefab.SetActive(activacion);
         btnConfirmarPrefab.SetActive(activacion);
 
         intpuTextsDesplegados = activacion;
@@ -480,7 +480,7 @@ public class CreadorDeSegmentos : MonoBehaviour
     {
         GameObject prefabInfoSegmento = segmento.getPrefab().transform.GetChild(0).gameObject;
         GameObject momentoFinObj = prefabInfoSegmento.transform.GetChild(3).gameObject;
-        TMP_Text txtMomFinFont = momentoFinObj.transform.GetComponent<TMP_Text>();
+        TMP_Text txtMomFinFont = momentoFinObj.GetComponent<TMP_Text>();
 
                 
         segmento.setFin(tiempoFinal);
@@ -497,7 +497,7 @@ public class CreadorDeSegmentos : MonoBehaviour
         // and calling this again adds another repeating save.
         if (!menuInicial.activeSelf)
         {
-            List<Segmento> segmentos = jsonSaver.LoadFromJson(jsonAsociado); ;
+            List<Segmento> segmentos = jsonSaver.LoadFromJson(jsonAsociado);
             inicializarSegmentos(segmentos);
             InvokeRepeating("guardarSegmentos", 2.0f, 300f); // Guardado automático cada 300 segundos
         }
