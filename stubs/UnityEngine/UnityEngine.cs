@@ -52,7 +52,6 @@ namespace UnityEngine
         public bool activeSelf => activo;
         internal bool activoEnJerarquia => activo && (transform.parent == null || transform.parent.gameObject.activoEnJerarquia);
         public Transform transform => (Transform)componentes[0];
-        public GameObject gameObject => this;
 
         public void SetActive(bool value)
         {
